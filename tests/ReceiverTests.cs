@@ -38,7 +38,7 @@ public class ReceiverTests
     {
         Run("first", "activate");
         Run("second", "activate");
-        Assert.Equal(File.ReadAllText(web + "/_styles/VASC-core.css"), File.ReadAllText(web + "/_styles/core.css"));
+        Assert.Equal(File.ReadAllText(AppContext.BaseDirectory + "VASC-core.css"), File.ReadAllText(web + "/_styles/core.css"));
         Assert.Equal("first", File.ReadAllText(web + "/_styles/core-archive-VASC.css"));
     }
 
