@@ -1,7 +1,5 @@
 using System;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Administration;
-using Microsoft.SharePoint.WebPartPages;
 using System.Diagnostics;
 
 namespace VASCSiteAction

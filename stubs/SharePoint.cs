@@ -46,10 +46,6 @@ namespace Microsoft.SharePoint
 
         public void Update() { pending?.Invoke(); pending = null; }
     }
-
-    namespace Administration { public class SPFarm { } }
-
-    namespace WebPartPages { public class SPWebPartManager { } }
 }
 
 public static class Host
