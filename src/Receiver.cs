@@ -54,9 +54,8 @@ namespace VASCSiteAction
             {
                 SPWeb _web = (SPWeb)properties.Feature.Parent;
                 // Revert customized CSS file 
-                string _cssRelativeUrl = "core.css";
                 // Only core.css is reverted; the archive copy is left where it is.
-                _web.RevertCss(_cssRelativeUrl);
+                _web.RevertCss("core.css");
                 _web.Update();
             }
             catch (SPException ex)
