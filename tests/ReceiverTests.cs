@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 public class ReceiverTests
@@ -11,6 +12,8 @@ public class ReceiverTests
     {
         Directory.CreateDirectory(web + "/_layouts/1033/styles");
         Directory.CreateDirectory(web + "/_styles");
+        // Mono 6.8 aborts if its first timer starts at exit, as the runner's does; start one now.
+        Task.Delay(1);
         Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + web + "/eventlog");
     }
 
