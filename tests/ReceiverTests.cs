@@ -8,12 +8,13 @@ public class ReceiverTests
 {
     private readonly string web = Path.GetTempPath() + Guid.NewGuid();
 
+    // Mono 6.8 aborts if its first timer starts at exit, as the runner's does; start one now.
+    static ReceiverTests() => Task.Delay(1);
+
     public ReceiverTests()
     {
         Directory.CreateDirectory(web + "/_layouts/1033/styles");
         Directory.CreateDirectory(web + "/_styles");
-        // Mono 6.8 aborts if its first timer starts at exit, as the runner's does; start one now.
-        Task.Delay(1);
         Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + web + "/eventlog");
     }
 
